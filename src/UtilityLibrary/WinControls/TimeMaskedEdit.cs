@@ -133,6 +133,7 @@ namespace UtilityLibrary.WinControls
 
 		void OnUseFloatFormatChanged()
 		{
+			SetupMask();
 			TimeSpan oldV = m_oldValue;
 			this.Text = m_bUseFloatFormat ? oldV.TotalHours.ToString("00.00") : oldV.ToString().Substring(0, 5);
 		}
