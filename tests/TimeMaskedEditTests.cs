@@ -33,23 +33,22 @@ public class TimeMaskedEditTests
         public string Selected { get { return SelectionStart + "+" + SelectionLength; } }
     }
 
-    [Fact]
-    public void TypingOverTheMaskSetsTheValue()
-    {
-        Edit edit = new Edit();
-        edit.CreateControl();
-        edit.Press(Keys.Home);
-        edit.Type("0915");
-        Assert.Equal("09:15", edit.Text);
-        Assert.Equal(new TimeSpan(9, 15, 0), edit.Value);
-    }
-
     static Edit Create(TimeSpan value)
     {
         Edit edit = new Edit();
         edit.CreateControl();
         edit.Value = value;
         return edit;
+    }
+
+    [Fact]
+    public void TypingOverTheMaskSetsTheValue()
+    {
+        Edit edit = Create(TimeSpan.Zero);
+        edit.Press(Keys.Home);
+        edit.Type("0915");
+        Assert.Equal("09:15", edit.Text);
+        Assert.Equal(new TimeSpan(9, 15, 0), edit.Value);
     }
 
     [Fact]
