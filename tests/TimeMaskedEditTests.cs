@@ -49,6 +49,12 @@ public class TimeMaskedEditTests
         edit.Type("0915");
         Assert.Equal("09:15", edit.Text);
         Assert.Equal(new TimeSpan(9, 15, 0), edit.Value);
+
+        // A caret set in code on a digit, with nothing selected, still overtypes that digit.
+        edit.Select(3, 0);
+        edit.Type("4");
+        Assert.Equal("09:45", edit.Text);
+        Assert.Equal("4+1", edit.Selected);
     }
 
     [Fact]
@@ -114,6 +120,8 @@ public class TimeMaskedEditTests
     public void RejectsTextThatIsNotATimeUnderADay()
     {
         Edit edit = Create(new TimeSpan(12, 34, 0));
+        int validating = 0;
+        edit.Validating += (sender, e) => validating++;
         edit.Text = "25:00";
         edit.Text = "abc";
         Assert.Equal("12:34", edit.Text);
@@ -127,6 +135,7 @@ public class TimeMaskedEditTests
         edit.Type("0");
         Assert.True(edit.Validate());
         Assert.Equal(new TimeSpan(2, 34, 0), edit.Value);
+        Assert.Equal(2, validating);
     }
 
     [Fact]

@@ -58,8 +58,11 @@ namespace UtilityLibrary.WinControls
 				// TimeSpan.ToString gives "hh:mm:ss", and the first five characters keep "hh:mm".
 				// For example, 1h30m shows as "01:30", or as "01.50" in float format. The decimal
 				// separator comes from the current culture.
-				Text = m_bUseFloatFormat ? value.TotalHours.ToString("00.00") : value.ToString().Substring(0, 5);
-				m_oldValue = value;
+				string text = m_bUseFloatFormat ? value.TotalHours.ToString("00.00") : value.ToString().Substring(0, 5);
+				Text = text;
+				// A span that the Text setter rejects, such as one day or more, keeps the previous value.
+				if (Text == text)
+					m_oldValue = value;
 			}
 		}
 
@@ -436,6 +439,8 @@ namespace UtilityLibrary.WinControls
 					ss = Next(-1);
 					sl = 1;
 				}
+				else if (sl < 1)
+					sl = 1;
 				if (IsValidChar(e.KeyChar, (int)m_posNdx[ss]))
 				{
 					string s = "";
@@ -505,6 +510,7 @@ namespace UtilityLibrary.WinControls
 			{
 				e.Cancel = true;
 			}
+			base.OnValidating(e);
 		}
 
 		#endregion
