@@ -228,11 +228,11 @@ namespace IXNERIA.Utilities.Common
                         else
                             if (control is CheckBoxList)
                             {
-                                // Splitting "1,3," gives "1", "3" and an empty piece; matching
-                                // items are selected, and items that are already selected are
-                                // never cleared.
+                                // Splitting "1,3," gives "1", "3" and an empty piece; the selection
+                                // is cleared, then matching items are selected.
                                 string checkedValues = value.ToString();
                                 string[] items = checkedValues.Split(',');
+                                ((CheckBoxList)control).ClearSelection();
 
                                 foreach (string item in items)
                                 {
