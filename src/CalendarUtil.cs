@@ -33,7 +33,7 @@ namespace IXNERIA.Utilities.Common
         {
             string strCultureForCalendarType = "";
 
-            CultureInfo objGreogorianCultureInfo = new CultureInfo("en-US");
+            CultureInfo objGregorianCultureInfo = new CultureInfo("en-US");
 
             switch (enuCalendarType)
             {
@@ -55,7 +55,7 @@ namespace IXNERIA.Utilities.Common
 
             CultureInfo objCultureInfo = new CultureInfo(strCultureForCalendarType);
 
-            DateTime gregorianDate = DateTime.ParseExact(strGregorianDate, strGregorianDateFormat, objGreogorianCultureInfo.DateTimeFormat, DateTimeStyles.AllowWhiteSpaces);
+            DateTime gregorianDate = DateTime.ParseExact(strGregorianDate, strGregorianDateFormat, objGregorianCultureInfo.DateTimeFormat, DateTimeStyles.AllowWhiteSpaces);
 
             return gregorianDate.ToString(strOtherDateFormat, objCultureInfo.DateTimeFormat);
 
