@@ -31,15 +31,15 @@ namespace IXNERIA.Utilities.Common
         #endregion
 
         /// <summary>        
-        /// 2048L =  2 Kb
+        /// 2048L = 2048 KB = 2 MB
         /// </summary>
         private const long LOG_FILE_ROLLOVER_SIZE_DEFAULT = 2048L;
         /// <summary>
-        /// 1024L =  1 Kb
+        /// 1024L = 1024 KB = 1 MB
         /// </summary>
         private const long LOG_FILE_ROLLOVER_SIZE_MIN_VALUE = 1024L;
         /// <summary>
-        /// 5120L = 5 Kb
+        /// 5120L = 5120 KB = 5 MB
         /// </summary>
         private const long LOG_FILE_ROLLOVER_SIZE_MAX_VALUE = 5120L;
 
@@ -155,7 +155,7 @@ namespace IXNERIA.Utilities.Common
                 //Always log exceptions, irrespective of logging level
                 return true;
             }
-            else if (IsDetailedLoggingEnabled && (int)LoggingLevelOfMessage >= (int)this.CurrentLoggingLevel)
+            else if (IsDetailedLoggingEnabled && LoggingLevelOfMessage >= this.CurrentLoggingLevel)
             {
                 return true;
             }
@@ -262,7 +262,7 @@ namespace IXNERIA.Utilities.Common
                     //File has exceeded threshold limit, let us do Rollover
                     string strNewLogRollOverFileNameWithPath = GetNextLogFileRolloverName();
 
-                    //Now do the Rollover, the copy to new file and delete the old file
+                    //Now do the Rollover, by renaming the log file to the new name
                     File.Move(LogFullFileName, strNewLogRollOverFileNameWithPath);
                 }
             }
