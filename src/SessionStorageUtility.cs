@@ -170,7 +170,7 @@ namespace IXNERIA.Utilities.Common
                 {
                     if (item.Selected)
                     {
-                        builder.Append(item.Value.ToString() + ",");
+                        builder.Append(item.Value + ",");
                     }
                 }
 

@@ -137,8 +137,7 @@ namespace UtilityLibrary.WinControls
 		void OnUseFloatFormatChanged()
 		{
 			SetupMask();
-			TimeSpan oldV = m_oldValue;
-			this.Text = m_bUseFloatFormat ? oldV.TotalHours.ToString("00.00") : oldV.ToString().Substring(0, 5);
+			this.Text = m_bUseFloatFormat ? m_oldValue.TotalHours.ToString("00.00") : m_oldValue.ToString().Substring(0, 5);
 		}
 
 		#endregion
@@ -443,8 +442,7 @@ namespace UtilityLibrary.WinControls
 					sl = 1;
 				if (IsValidChar(e.KeyChar, (int)m_posNdx[ss]))
 				{
-					string s = "";
-					s = this.Text.Substring(0, ss);
+					string s = this.Text.Substring(0, ss);
 					s += e.KeyChar.ToString();
 					// The typed digit replaces the first selected character, and the rest of the
 					// selection is reset to mask characters.
